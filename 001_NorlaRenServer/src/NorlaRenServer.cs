@@ -1,4 +1,5 @@
 using System;
+using NorlaRen.Server.Cerberus;
 using NorlaRen.Server.Protocol;
 
 namespace NorlaRen.Server
@@ -9,6 +10,11 @@ namespace NorlaRen.Server
 	/// </summary>
 	public sealed class NorlaRenServer : IDisposable
 	{
+		/// <summary>
+		/// Telemetry for this server, sent to the native instance's telemetry part.
+		/// </summary>
+		public ICerberus Cerberus { get; private set; }
+
 		public NorlaRenServer(string serverName) : this(serverName, ServerType.Release, ServerConfiguration.Default)
 		{
 		}
@@ -37,7 +43,9 @@ namespace NorlaRen.Server
 				if (!initializationResult)
 					throw new Exception("Failed to initialize the native module!");
 
-				// SetServer always uses the Client backend name for the chosen server type.
+				this.Cerberus = new PlayerTracker(NativeModule.Cerberus());
+				// SetServer uses the Client backend name for the server and the Cerberus one for
+				// its telemetry, so the tracker must exist first.
 				this.SetServer(serverType);
 			}
 			catch (Exception e)
@@ -113,6 +121,7 @@ namespace NorlaRen.Server
 		{
 			string _name = ServerTypeExtensions.GetName(BackendType.Client, serverType);
 			NativeModule.SetEACServer(_name);
+			NativeCerberus.SetEACServer(ServerTypeExtensions.GetName(BackendType.Cerberus, serverType));
 		}
 	}
 }
