@@ -70,16 +70,15 @@ namespace NorlaRen.Server
 
 		internal static void WriteLine(LogLevel logLevel, object value)
 		{
-			// The value is passed as the format string with no arguments.
+			// The value's text is passed with no arguments, so it is written as is.
 			WriteLine(logLevel, (value ?? String.Empty).ToString());
 		}
 
 		internal static void WriteLine(LogLevel logLevel, string format, params object[] args)
 		{
 			if (logLevel > Level) return;
-			// With no args the text still goes through string.Format, so a brace in the message
-			// makes it throw FormatException.
-			doWrite(logLevel, string.Format(format, args));
+			// With no args the text is written as is, so a brace in the message is kept.
+			doWrite(logLevel, args.Length == 0 ? format : string.Format(format, args));
 		}
 
 		internal static void WriteException(LogLevel logLevel, string message, Exception e, bool includeStack = true)

@@ -64,11 +64,18 @@ namespace NorlaRen.Server
 			{
 				Instance = dotCreateGameServer(InterfaceVersion);
 
-				// The timeout is passed as whole seconds, truncated, so 20.9 s becomes 20.
-				dotInitialize(Instance, (uint)config.DisconnectLimit.TotalSeconds, config.ServerName);
-				// Asks for everything down to Debug. Filtering happens later, in OnLogEvent and
-				// Log.
-				dotSetLogCallback(Instance, onLogEvent, LogLevel.Debug);
+				// The timeout is passed as whole seconds, truncated, so 20.9 s becomes 20. A failed
+				// initialization destroys the instance again, so false is returned.
+				if (dotInitialize(Instance, (uint)config.DisconnectLimit.TotalSeconds, config.ServerName))
+				{
+					// Asks for everything down to Debug. Filtering happens later, in OnLogEvent and
+					// Log.
+					dotSetLogCallback(Instance, onLogEvent, LogLevel.Debug);
+				}
+				else
+				{
+					Unload();
+				}
 			}
 			return Instance != IntPtr.Zero;
 		}
@@ -81,8 +88,10 @@ namespace NorlaRen.Server
 			{
 				Instance = dotCreateGameServer(InterfaceVersion);
 
-				dotInitializeWithGameID(Instance, (uint)GameID, (uint)config.DisconnectLimit.TotalSeconds, config.ServerName);
-				dotSetLogCallback(Instance, onLogEvent, LogLevel.Debug);
+				if (dotInitializeWithGameID(Instance, (uint)GameID, (uint)config.DisconnectLimit.TotalSeconds, config.ServerName))
+					dotSetLogCallback(Instance, onLogEvent, LogLevel.Debug);
+				else
+					Unload();
 			}
 			return Instance != IntPtr.Zero;
 		}

@@ -39,7 +39,7 @@ namespace NorlaRen.Server
 					? NativeModule.InitializeWithGameID(gameID.Value, serverConfiguration)
 					: NativeModule.Initialize(serverConfiguration);
 
-				// Initialize returns false only when no native instance could be created.
+				// Initialize returns false when no native instance could be created or initialized.
 				if (!initializationResult)
 					throw new Exception("Failed to initialize the native module!");
 

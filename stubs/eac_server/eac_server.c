@@ -1,8 +1,9 @@
 /*
  * Stand-in for the native anti-cheat library eac_server, which these machines lack. It exports
- * the entry points that NativeModule.cs and NativeCerberus.cs reach, keeps each instance's users
- * and queued status updates, takes its verdicts from the list file named by EAC_SERVER_BANS
- * (lines "GUID STATUS EXPIRES_MS MESSAGE..."), and reports every call through the log callback.
+ * the entry points that NativeModule.cs and NativeCerberus.cs reach, refuses to initialize with an
+ * empty server name, keeps each instance's users and queued status updates, takes its verdicts
+ * from the list file named by EAC_SERVER_BANS (lines "GUID STATUS EXPIRES_MS MESSAGE..."), and
+ * reports every call through the log callback.
  */
 #include <stdarg.h>
 #include <stdint.h>
@@ -138,7 +139,7 @@ int GameServer_Initialize(GameServer *server, uint32_t registerTimeout, const ch
 {
 	snprintf(server->name, sizeof server->name, "%s", text(serverName));
 	server->registerTimeout = registerTimeout;
-	return 1;
+	return server->name[0] != '\0';
 }
 
 void GameServer_SetLogCallback(GameServer *server, LogCallback callback, uint32_t level)

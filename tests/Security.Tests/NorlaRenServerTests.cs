@@ -66,8 +66,10 @@ namespace Security.Tests
 
 				server.RegisterUser(playerToken, "again");
 			}
+			Assert.Throws<Exception>(() => new NorlaRenServer(""));
 			using (var server = new NorlaRenServer("fresh"))
 				Assert.Empty(Updates(server));
+			Assert.Contains("Info Initialized server 'fresh' with a register timeout of 20 s", log);
 		}
 
 		[Fact]
@@ -174,8 +176,8 @@ namespace Security.Tests
 
 				Log.TimestampFormat = "";
 				writer.GetStringBuilder().Clear();
-				using (new NorlaRenServer("plain")) { }
-				Assert.StartsWith("[EAC] [Info] Initialized server 'plain'", writer.ToString());
+				using (new NorlaRenServer("{plain}")) { }
+				Assert.StartsWith("[EAC] [Info] Initialized server '{plain}'", writer.ToString());
 
 				Log.Level = LogLevel.Warning;
 				writer.GetStringBuilder().Clear();

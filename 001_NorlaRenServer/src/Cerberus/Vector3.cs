@@ -6,7 +6,7 @@ namespace NorlaRen.Server.Cerberus
 	/// Plain mutable value type. Copies are independent, and each field is read once when it is
 	/// marshalled.
 	/// </summary>
-	[DebuggerDisplay("{Position.X} {Position.Y} {Position.Z}")]
+	[DebuggerDisplay("{X} {Y} {Z}")]
 	public struct Vector3
 	{
 		public float X, Y, Z;
