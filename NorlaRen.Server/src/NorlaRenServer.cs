@@ -92,7 +92,7 @@ namespace NorlaRen.Server
 
 		public void RegisterUser(byte[] token, string playerGuid)
 		{
-			RegisterUser(token, playerGuid, (string)null);
+			RegisterUser(token, playerGuid, null);
 		}
 
 		public void RegisterUser(byte[] token, string playerGuid, string ownerGuid)
@@ -119,8 +119,7 @@ namespace NorlaRen.Server
 
 		public void SetServer(ServerType serverType)
 		{
-			string _name = ServerTypeExtensions.GetName(BackendType.Client, serverType);
-			NativeModule.SetEACServer(_name);
+			NativeModule.SetEACServer(ServerTypeExtensions.GetName(BackendType.Client, serverType));
 			NativeCerberus.SetEACServer(ServerTypeExtensions.GetName(BackendType.Cerberus, serverType));
 		}
 	}

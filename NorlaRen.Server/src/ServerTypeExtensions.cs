@@ -24,10 +24,9 @@ namespace NorlaRen.Server
 		{
 			try
 			{
-				var temp = Dns.GetHostAddresses(GetDomain(backendType, serverType));
 				// Only IPv4 addresses are taken. With none, hostAddress is null and the method
 				// returns false.
-				hostAddress = Array.Find(temp, (a) => a.AddressFamily == AddressFamily.InterNetwork); 
+				hostAddress = Array.Find(Dns.GetHostAddresses(GetDomain(backendType, serverType)), (a) => a.AddressFamily == AddressFamily.InterNetwork);
 				return hostAddress != null;
 			}
 			catch

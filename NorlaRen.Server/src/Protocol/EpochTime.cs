@@ -35,10 +35,8 @@ namespace NorlaRen.Server.Protocol
 
 		public static implicit operator DateTime(EpochTime epochTime)
 		{
-			DateTime result = Epoch;
 			// The result always has Kind Utc, because Epoch does.
-			result = result.Add(TimeSpan.FromMilliseconds(epochTime._millisecondsFromEpoch));
-			return result;
+			return Epoch.Add(TimeSpan.FromMilliseconds(epochTime._millisecondsFromEpoch));
 		}
 
 		public static implicit operator EpochTime(DateTime dateTime)
